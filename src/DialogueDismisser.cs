@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DialogueDismisser : MonoBehaviour
+{
+	void OnClick()
+	{
+		Tutorial.Tap();
+	}
+}

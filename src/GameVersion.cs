@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class GameVersion : MonoBehaviour
+{
+	void Start ()
+	{
+		GetComponent<UILabel>().text = "ver " + globalData.app_ver;
+	}
+}
