@@ -1,0 +1,4 @@
+public class PowerupStocks
+{
+	public static int[] stocks = new int[3];
+}

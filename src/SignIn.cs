@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class SignIn : MonoBehaviour
+{
+	public bool isShow;
+
+	void OnEnable()
+	{
+		isShow = true;
+	}
+
+	void OnDisable()
+	{
+		isShow = false;
+	}
+}
