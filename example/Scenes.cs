@@ -53,7 +53,7 @@ public static class Scenes
 
 	static void Begin(string scene)
 	{
-		root = new GameObject(scene);
+		root = new GameObject(scene + "Scene");
 		root.SetActive(false);
 	}
 

@@ -94,41 +94,43 @@ public sealed class GameServerHost
 	{
 		while (listener.IsListening)
 		{
-			HttpListenerContext context;
 			try
 			{
-				context = listener.GetContext();
+				Respond(listener.GetContext());
 			}
 			catch (Exception)
 			{
-				return;
 			}
-			HttpListenerRequest request = context.Request;
-			string raw = request.RawUrl;
-			int q = raw.IndexOf('?');
-			Dictionary<string, string> p = Parse(q < 0 ? string.Empty : raw.Substring(q + 1));
-			if (request.HttpMethod == "POST")
+		}
+	}
+
+	void Respond(HttpListenerContext context)
+	{
+		HttpListenerRequest request = context.Request;
+		string raw = request.RawUrl;
+		int q = raw.IndexOf('?');
+		Dictionary<string, string> p = Parse(q < 0 ? string.Empty : raw.Substring(q + 1));
+		if (request.HttpMethod == "POST")
+		{
+			using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
 			{
-				using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
+				foreach (KeyValuePair<string, string> kv in Parse(reader.ReadToEnd()))
 				{
-					foreach (KeyValuePair<string, string> kv in Parse(reader.ReadToEnd()))
-					{
-						p[kv.Key] = kv.Value;
-					}
+					p[kv.Key] = kv.Value;
 				}
 			}
-			string path = request.Url.AbsolutePath.Trim('/');
-			string answer;
-			lock (this)
-			{
-				answer = Answer(path, p);
-			}
-			byte[] body = Encoding.UTF8.GetBytes(answer ?? "not found");
-			context.Response.StatusCode = answer == null ? 404 : 200;
-			context.Response.ContentLength64 = body.Length;
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
 		}
+		string path = request.Url.AbsolutePath.Trim('/');
+		string answer;
+		lock (this)
+		{
+			answer = Answer(path, p);
+		}
+		byte[] body = Encoding.UTF8.GetBytes(answer ?? "not found");
+		context.Response.StatusCode = answer == null ? 404 : 200;
+		context.Response.ContentLength64 = body.Length;
+		context.Response.OutputStream.Write(body, 0, body.Length);
+		context.Response.Close();
 	}
 
 	static Dictionary<string, string> Parse(string text)
