@@ -21,8 +21,8 @@ namespace BrivoRix.Unity3d
 
 		public static bool exited;
 		public static bool managerOpened;
-		public static readonly Dictionary<string, string> uploadedUserInfo = new Dictionary<string, string>();
-		static readonly Dictionary<string, string> props = new Dictionary<string, string>();
+		public static Dictionary<string, string> uploadedUserInfo = new Dictionary<string, string>();
+		static Dictionary<string, string> props = new Dictionary<string, string>();
 
 		public static void Start()
 		{
