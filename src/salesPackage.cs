@@ -18,6 +18,7 @@ public class salesPackage : MonoBehaviour
 
     void OnEnable()
     {
+        isShow = true;
         if (globalData.packageList == "err")
         {
             price.gameObject.SetActive(false);

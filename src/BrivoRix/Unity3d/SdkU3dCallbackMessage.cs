@@ -473,7 +473,7 @@ public class SdkU3dCallbackMessage: MonoBehaviour
 		}
 		string am = Convert.ToString(evilness);
 		string u = SdkU3d.getUdid();
-		string o = Convert.ToString(Game.evilness);
+		string o = Convert.ToString(globalData.Decryptionnum(Game.evilness));
 		string f = "0";
 		string e = string.Empty;
 		string b = "0";
