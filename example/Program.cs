@@ -39,7 +39,7 @@ public static class Program
 			Host.FindAny(w[1]).GetComponent<UILabel>().text = w.Length > 2 ? w[2] : string.Empty;
 			break;
 		case "tap":
-			Tap(float.Parse(w[1]), float.Parse(w[2]));
+			Scenes.Tap(float.Parse(w[1]), float.Parse(w[2]));
 			break;
 		case "key":
 			Host.PressKey(w[1] == "back" ? KeyCode.Escape : KeyCode.Menu);
@@ -54,23 +54,6 @@ public static class Program
 			return false;
 		}
 		return true;
-	}
-
-	// A touch on the chapter select's input collector, down in one frame and up in the next.
-	public static void Tap(float x, float y)
-	{
-		GameObject collector = GameObject.Find("TouchCollector");
-		Touch touch = new Touch();
-		touch.position = new Vector2(x, y);
-		touch.phase = TouchPhase.Began;
-		Host.SetTouches(touch);
-		collector.SendMessage("OnPress", true);
-		Host.Frame();
-		touch.phase = TouchPhase.Ended;
-		Host.SetTouches(touch);
-		collector.SendMessage("OnPress", false);
-		Host.Frame();
-		Host.SetTouches();
 	}
 
 	static void Show(Transform t, string indent)

@@ -16,6 +16,23 @@ public static class Scenes
 		Host.RegisterScene("Game", BuildGame);
 	}
 
+	// A touch on the chapter select's input collector, down in one frame and up in the next.
+	public static void Tap(float x, float y)
+	{
+		GameObject collector = GameObject.Find("TouchCollector");
+		Touch touch = new Touch();
+		touch.position = new Vector2(x, y);
+		touch.phase = TouchPhase.Began;
+		Host.SetTouches(touch);
+		collector.SendMessage("OnPress", true);
+		Host.Frame();
+		touch.phase = TouchPhase.Ended;
+		Host.SetTouches(touch);
+		collector.SendMessage("OnPress", false);
+		Host.Frame();
+		Host.SetTouches();
+	}
+
 	static GameObject root;
 
 	static GameObject Obj(string name, Transform parent = null, bool active = true)

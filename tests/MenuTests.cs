@@ -5,12 +5,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	// The example's tap (both test references hold a class named Program).
-	static void Tap(float x, float y)
-	{
-		typeof(Scenes).Assembly.GetType("Program").GetMethod("Tap").Invoke(null, new object[] { x, y });
-	}
-
 	static PopupExtras Popup()
 	{
 		return Find("PopupExtras").GetComponent<PopupExtras>();
@@ -210,17 +204,17 @@ public class MenuTests : GameTest
 		TitleScreen.toChapterSelectImmediate = 0;
 		Boot();
 		GameObject stages = Find("StageSelectGroup");
-		Tap(100, 500);
+		Scenes.Tap(100, 500);
 		Assert.Equal(0, ChapterSelect.chapter);
-		Tap(500, 500);
+		Scenes.Tap(500, 500);
 		Host.Run(0.5f);
 		Assert.Equal(1, ChapterSelect.chapter);
-		Tap(320, 500);
+		Scenes.Tap(320, 500);
 		Assert.False(stages.activeSelf);
-		for(int i = 0; i < 3; i++) Tap(500, 500);
+		for(int i = 0; i < 3; i++) Scenes.Tap(500, 500);
 		Assert.Equal(3, ChapterSelect.chapter);
-		for(int i = 0; i < 3; i++) Tap(100, 500);
-		Tap(320, 500);
+		for(int i = 0; i < 3; i++) Scenes.Tap(100, 500);
+		Scenes.Tap(320, 500);
 		Assert.Equal(0, ChapterSelect.chapter);
 		Assert.False(stages.activeSelf);
 		Host.Run(1);
@@ -242,9 +236,9 @@ public class MenuTests : GameTest
 		Host.SetTouches();
 		Assert.False(stages.activeSelf);
 
-		Tap(320, 500);
+		Scenes.Tap(320, 500);
 		Assert.True(stages.activeSelf);
-		Tap(100, 500);
+		Scenes.Tap(100, 500);
 		Assert.Equal(0, ChapterSelect.chapter);
 	}
 
@@ -255,7 +249,7 @@ public class MenuTests : GameTest
 		SceneMeta.crowned[0] = true;
 		TitleScreen.toChapterSelectImmediate = 0;
 		Boot();
-		Tap(320, 500);
+		Scenes.Tap(320, 500);
 		Transform stages = Find("StageSelectGroup").transform;
 		Assert.Equal(15, stages.childCount);
 		Host.Run(0.1f);
@@ -289,7 +283,7 @@ public class MenuTests : GameTest
 		Assert.False(stages.gameObject.activeSelf);
 		Assert.Equal(0, stages.childCount);
 
-		Tap(320, 500);
+		Scenes.Tap(320, 500);
 		Host.Run(1);
 		Host.Click(stages.GetChild(1).gameObject);
 		Host.Settle();
@@ -304,7 +298,7 @@ public class MenuTests : GameTest
 		IAP.hasUnlockStages = true;
 		TitleScreen.toChapterSelectImmediate = 45;
 		Boot();
-		Tap(320, 500);
+		Scenes.Tap(320, 500);
 		Transform stages = Find("StageSelectGroup").transform;
 		Assert.Equal("levelselect_lvlbutton_beachchapter", stages.GetChild(0).GetComponent<StageIcon>().backing.spriteName);
 		StageIcon expert = stages.GetChild(14).GetComponent<StageIcon>();
