@@ -396,6 +396,20 @@ public static class Scenes
 		}
 		Button<DialogueDismisser>("DialogueDismisser", tutorial.transform).gameObject.AddComponent<GUILockOnPress>();
 
+		Add<Enabler>("Enabler").toEnable = new[] { Obj("hudButtons", ui, false) };
+		Animation banner = Anim("stageBanner", ui, "bannerIn");
+		banner.gameObject.AddComponent<DisableOnFinish>().finishAnimation = "bannerIn";
+		banner.Play("bannerIn");
+		Animation fade = Anim("fadeIn", ui, "fadeIn");
+		DisableOtherOnFinish fadeDone = fade.gameObject.AddComponent<DisableOtherOnFinish>();
+		fadeDone.finishAnimation = "fadeIn";
+		fadeDone.gameObject = Obj("fadeCover");
+		fade.Play("fadeIn");
+		NewsButton news = Add<NewsButton>("NewsButton");
+		news.transform.position = new Vector3(0, -3, 0);
+		news.b1 = Obj("newsLeft").transform;
+		news.b2 = Obj("newsRight").transform;
+
 		GUIScaleAdjust scale = Add<GUIScaleAdjust>("GUIScaleAdjust", null, false);
 		scale.atlasName = "GUIAtlas";
 		scale.atlasDummy = Add<UIAtlas>("atlasDummy");
