@@ -11,7 +11,7 @@ public static class Program
 		string data = AppContext.BaseDirectory;
 		string save = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "game-save");
 		Directory.CreateDirectory(save);
-		Host.SetScreen(640, 1136);
+		Host.SetScreen(1136, 640);
 		Host.SetPaths(data, save, Path.Combine(data, "Resources"));
 		Scenes.Register();
 		Host.LoadScene(Scenes.first);

@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
 		foreach((FieldInfo f, object v) in statics) f.SetValue(null, Copy(v));
 		Host.Reset();
 		Directory.CreateDirectory(save);
-		Host.SetScreen(640, 1136);
+		Host.SetScreen(1136, 640);
 		Host.SetPaths(AppContext.BaseDirectory, save, Path.Combine(AppContext.BaseDirectory, "Resources"));
 		Scenes.Register();
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);

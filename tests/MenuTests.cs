@@ -204,17 +204,17 @@ public class MenuTests : GameTest
 		TitleScreen.toChapterSelectImmediate = 0;
 		Boot();
 		GameObject stages = Find("StageSelectGroup");
-		Scenes.Tap(100, 500);
+		Scenes.Tap(100, 320);
 		Assert.Equal(0, ChapterSelect.chapter);
-		Scenes.Tap(500, 500);
+		Scenes.Tap(900, 320);
 		Host.Run(0.5f);
 		Assert.Equal(1, ChapterSelect.chapter);
-		Scenes.Tap(320, 500);
+		Scenes.Tap(568, 320);
 		Assert.False(stages.activeSelf);
-		for(int i = 0; i < 3; i++) Scenes.Tap(500, 500);
+		for(int i = 0; i < 3; i++) Scenes.Tap(900, 320);
 		Assert.Equal(3, ChapterSelect.chapter);
-		for(int i = 0; i < 3; i++) Scenes.Tap(100, 500);
-		Scenes.Tap(320, 500);
+		for(int i = 0; i < 3; i++) Scenes.Tap(100, 320);
+		Scenes.Tap(568, 320);
 		Assert.Equal(0, ChapterSelect.chapter);
 		Assert.False(stages.activeSelf);
 		Host.Run(1);
@@ -236,9 +236,9 @@ public class MenuTests : GameTest
 		Host.SetTouches();
 		Assert.False(stages.activeSelf);
 
-		Scenes.Tap(320, 500);
+		Scenes.Tap(568, 320);
 		Assert.True(stages.activeSelf);
-		Scenes.Tap(100, 500);
+		Scenes.Tap(100, 320);
 		Assert.Equal(0, ChapterSelect.chapter);
 	}
 
@@ -249,7 +249,7 @@ public class MenuTests : GameTest
 		SceneMeta.crowned[0] = true;
 		TitleScreen.toChapterSelectImmediate = 0;
 		Boot();
-		Scenes.Tap(320, 500);
+		Scenes.Tap(568, 320);
 		Transform stages = Find("StageSelectGroup").transform;
 		Assert.Equal(15, stages.childCount);
 		Host.Run(0.1f);
@@ -283,7 +283,7 @@ public class MenuTests : GameTest
 		Assert.False(stages.gameObject.activeSelf);
 		Assert.Equal(0, stages.childCount);
 
-		Scenes.Tap(320, 500);
+		Scenes.Tap(568, 320);
 		Host.Run(1);
 		Host.Click(stages.GetChild(1).gameObject);
 		Host.Settle();
@@ -298,7 +298,7 @@ public class MenuTests : GameTest
 		IAP.hasUnlockStages = true;
 		TitleScreen.toChapterSelectImmediate = 45;
 		Boot();
-		Scenes.Tap(320, 500);
+		Scenes.Tap(568, 320);
 		Transform stages = Find("StageSelectGroup").transform;
 		Assert.Equal("levelselect_lvlbutton_beachchapter", stages.GetChild(0).GetComponent<StageIcon>().backing.spriteName);
 		StageIcon expert = stages.GetChild(14).GetComponent<StageIcon>();

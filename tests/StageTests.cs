@@ -200,7 +200,6 @@ public class StageTests : GameTest
 	[Fact]
 	public void GUIScaleRunsTheOneItDefersToFirstAndEachOnce()
 	{
-		Host.SetScreen(1136, 640);
 		Transform first = new GameObject("first").transform, second = new GameObject("second").transform;
 		GUIScaleAdjust deferred = ScaleAdjust(first), deferring = ScaleAdjust(second);
 		deferring.deferTo = deferred;
