@@ -16,8 +16,13 @@ public static class Scenes
 		Host.RegisterScene("Game", BuildGame);
 	}
 
-	// A touch on the chapter select's input collector, down in one frame and up in the next.
 	public static void Tap(float x, float y)
+	{
+		Drag(x, y, x, y);
+	}
+
+	// A touch on the chapter select's input collector: down, moved, up, a frame each.
+	public static void Drag(float x, float y, float toX, float toY)
 	{
 		GameObject collector = GameObject.Find("TouchCollector");
 		Touch touch = new Touch();
@@ -25,6 +30,10 @@ public static class Scenes
 		touch.phase = TouchPhase.Began;
 		Host.SetTouches(touch);
 		collector.SendMessage("OnPress", true);
+		Host.Frame();
+		touch.position = new Vector2(toX, toY);
+		touch.phase = TouchPhase.Moved;
+		Host.SetTouches(touch);
 		Host.Frame();
 		touch.phase = TouchPhase.Ended;
 		Host.SetTouches(touch);

@@ -219,21 +219,7 @@ public class MenuTests : GameTest
 		Assert.False(stages.activeSelf);
 		Host.Run(1);
 
-		GameObject collector = GameObject.Find("TouchCollector");
-		Touch touch = new Touch();
-		touch.position = new Vector2(320, 500);
-		Host.SetTouches(touch);
-		collector.SendMessage("OnPress", true);
-		Host.Frame();
-		touch.position = new Vector2(400, 500);
-		touch.phase = TouchPhase.Moved;
-		Host.SetTouches(touch);
-		Host.Frame();
-		touch.phase = TouchPhase.Ended;
-		Host.SetTouches(touch);
-		collector.SendMessage("OnPress", false);
-		Host.Frame();
-		Host.SetTouches();
+		Scenes.Drag(568, 320, 648, 320);
 		Assert.False(stages.activeSelf);
 
 		Scenes.Tap(568, 320);
