@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class LinkButton : MonoBehaviour
 {
@@ -13,13 +14,14 @@ public class LinkButton : MonoBehaviour
 	
 	public PopupExtras popup;
 	
-	void OnClick ()
+	IEnumerator OnClick ()
 	{
 		if(globalData.login_channel == "zenvalor")
 		{
 			url = string.Format("{0}/GetSupToken?u={1}",globalData.serverurl,globalData.aid); 
 			WWW www = new WWW(url);
-			while(!www.isDone) { }
+			yield return www;
+			if(!string.IsNullOrEmpty(www.error)) yield break;
 			string d = www.text;
 			string token = string.Empty;
 			d = d.Replace("\n",string.Empty);

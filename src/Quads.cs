@@ -75,7 +75,7 @@ public class Quads {
 		q.pul = new Vector3(0, 0, -wallWidthH);
 		q.pur = new Vector3(0, 0, wallWidthH);
 		q.plr = new Vector3(0, -0.5f, wallWidthH);
-		q.normal = Vector3.up;
+		q.normal = Vector3.right;
 		quads[3] = q;
 
 		//solid single-quad side wall

@@ -401,8 +401,8 @@ public class SceneMeta : MonoBehaviour {
 		return stage / chapterLength;
 	}
 	public static bool IsEndOfChapter(int stage) {
-		// In-chapter index 11 is the last one StageLocked treats as a normal stage; 12 and up use
-		// the crown test.
+		// In-chapter index 11 is the last normal stage of a chapter with three expert stages; the
+		// expert stages after it use the crown test in StageLocked.
 		return StageInChapter(stage) == 11;
 	}
 	public static bool ChapterLocked(int chapter) {
@@ -416,7 +416,7 @@ public class SceneMeta : MonoBehaviour {
 		if(IAP.hasUnlockStages) return false;
 		int chapter = GetChapter(stage);
 		int inChapter = StageInChapter(stage);
-		if(inChapter < 12) {
+		if(!IsExpert(stage)) {
 			if(inChapter == 0) return false;
 			int preStage = stage - 1;
 			if(completed[preStage]) return false;

@@ -70,7 +70,7 @@ public class StageIcon : MonoBehaviour
 		  numberLabel.text = ("" + (1+stage));
 		}
 		
-		if (locked || SceneMeta.completed [scene])
+		if (locked || !SceneMeta.completed [scene])
 		{
 			completed.SetActive (false);
 		}

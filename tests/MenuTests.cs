@@ -248,10 +248,10 @@ public class MenuTests : GameTest
 		Assert.Equal("levelselect_lvlbutton_chapter1", done.backing.spriteName);
 		Assert.True(done.crownBig.enabled);
 		Assert.Equal("1", done.numberLabel.text);
-		Assert.False(done.completed.activeSelf);
+		Assert.True(done.completed.activeSelf);
 		StageIcon free = stages.GetChild(1).GetComponent<StageIcon>();
 		Assert.False(free.crownBig.enabled);
-		Assert.True(free.completed.activeSelf);
+		Assert.False(free.completed.activeSelf);
 		StageIcon locked = stages.GetChild(2).GetComponent<StageIcon>();
 		Assert.Equal("levelselect_lvlbutton_locked", locked.backing.spriteName);
 		Assert.False(locked.numberLabel.enabled);

@@ -26,6 +26,8 @@ public class RulesTests : GameTest
 		SceneMeta.crowned[25] = true;
 		Assert.False(SceneMeta.StageLocked(28));
 		Assert.True(SceneMeta.IsEndOfChapter(26));
+		SceneMeta.completed[54] = true;
+		Assert.True(SceneMeta.StageLocked(55));
 
 		Assert.False(SceneMeta.ChapterLocked(1));
 		SceneMeta.ResetData();

@@ -292,6 +292,11 @@ public class ShopTests : GameTest
 		Click("LinkButton");
 		Assert.Equal("联系客服", Child("PopupExtras", "header").text);
 		Assert.Single(Host.openedUrls);
+
+		globalData.login_channel = "zenvalor";
+		server.Stop();
+		Click("LinkButton");
+		Assert.Single(Host.openedUrls);
 	}
 
 	[Fact]
