@@ -32,9 +32,8 @@ public class GUIScaleAdjust : MonoBehaviour
 			{
 				if(t)
 				{
-					float ASPECT_ADJUST = 1.125f;
 					Vector3 oScale = t.localScale;
-					t.localScale = new Vector3(oScale.x*ASPECT_ADJUST,oScale.y*ASPECT_ADJUST,oScale.z);
+					t.localScale = new Vector3(oScale.x*ResolutionAdjust.pad2pod,oScale.y*ResolutionAdjust.pad2pod,oScale.z);
 				}
 			}
 		}

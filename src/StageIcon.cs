@@ -17,7 +17,7 @@ public class StageIcon : MonoBehaviour
 	
 	public void SetStage(int stage)
 	{
-		scene    = stage + 15 * ChapterSelect.chapter;
+		scene    = stage + SceneMeta.chapterLength * ChapterSelect.chapter;
 		type     = SceneMeta.IsExpert(scene) ? Type.expert : Type.normal;
 		
 		bool crowned = SceneMeta.crowned[scene];

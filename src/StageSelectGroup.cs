@@ -5,7 +5,7 @@ public class StageSelectGroup : MonoBehaviour
 	const int columns = 5;
 	const int rows = 3;
 	
-	StageIcon[] icons = new StageIcon[15];
+	StageIcon[] icons = new StageIcon[SceneMeta.chapterLength];
 	
 	const float yGap = 300;
 	const float xGap = 360;

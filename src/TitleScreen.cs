@@ -81,7 +81,7 @@ public class TitleScreen : MonoBehaviour
 		Time.timeScale = 1;
 		
 		if (SceneMeta.IsEndOfChapter (toChapterSelectImmediate))
-			toChapterSelectImmediate = (SceneMeta.GetChapter(toChapterSelectImmediate)+1) * 15;
+			toChapterSelectImmediate = (SceneMeta.GetChapter(toChapterSelectImmediate)+1) * SceneMeta.chapterLength;
 		
 		Debug.Log(" toChapterSelectImmediate "+ toChapterSelectImmediate);
 		
