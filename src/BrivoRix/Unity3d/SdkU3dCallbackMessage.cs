@@ -12,13 +12,12 @@ using UnityEngine;
  */
 public class SdkU3dCallbackMessage: MonoBehaviour 
 {  
-	static Dictionary<string, int> ei = null;
 	/**
 	 * 初始化部分代码
 	 */  
 	void Start ()
 	{
-		DontDestroyOnLoad(this.gameObject.transform.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}  
 	  
 	/**
@@ -773,7 +772,7 @@ public class SdkU3dCallbackMessage: MonoBehaviour
 	{
 		Debug.Log(msg);
 		
-		base.SendMessageUpwards ("setMessage", msg);
+		SendMessageUpwards ("setMessage", msg);
 	}
 	 
 	//notification callbacks...		
