@@ -9,7 +9,7 @@ public class ChallengeLeaderboardButton : MonoBehaviour
 		leaderboard
 	}
 	
-	public ChallengeLeaderboardButton.Type type;
+	public Type type;
 	
 	private void OnClick()
 	{

@@ -30,7 +30,7 @@ public class ProtoSelect : MonoBehaviour
 	
 	void OnClick()
 	{		
-		float pos = style == Style.Left? 14 * -1 : 14;
+		float pos = style == Style.Left? -14 : 14;
 		
 		textList.SendMessage("pageScroll",pos);
 		

@@ -191,8 +191,6 @@ public class Quads {
 	/// shows the whole texture.
 	/// </summary>
 	public static Quad Shift(Quad q, float lSideShift, float rSideShift) {
-		float uvWidth = (q.pur - q.pul).x;
-		float worldWidth = (q.uvur - q.uvul).x;
 		q.pll.x += lSideShift;
 		q.pul.x += lSideShift;
 		q.pur.x += rSideShift;

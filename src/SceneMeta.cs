@@ -414,7 +414,6 @@ public class SceneMeta : MonoBehaviour {
 	/// </summary>
 	public static bool StageLocked(int stage) {
 		if(IAP.hasUnlockStages) return false;
-		int chapter = GetChapter(stage);
 		int inChapter = StageInChapter(stage);
 		if(!IsExpert(stage)) {
 			if(inChapter == 0) return false;

@@ -33,7 +33,6 @@ public class ToMailConfirmButton : MonoBehaviour
 			Debug.Log("MsgReadStatus?return=" + text);
 			Hashtable t = globalData.strToTable(text);
 			if (Convert.ToInt32(t["s"]) == 0){
-				string data = Convert.ToString(t["d"]);
 				int gold = Convert.ToInt32(table["gold"]);	
 				int soul = Convert.ToInt32(table["soul"]);
 				int missile = Convert.ToInt32(table["missile"]);	

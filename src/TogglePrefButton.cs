@@ -27,11 +27,11 @@ public class TogglePrefButton : MonoBehaviour
 		{
 			if(type == Type.music)
 			{
-				Audio.musicOn = current == 1? true : false;	
+				Audio.musicOn = current == 1;	
 			}
 			else if(type == Type.sound)
 			{
-				Audio.soundOn = current == 1? true : false;
+				Audio.soundOn = current == 1;
 			}
 		}
 		catch(Exception) { Debug.Log("Exception on Kontagent @ TogglePrefButton.OnClick()"); }
