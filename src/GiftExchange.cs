@@ -48,18 +48,18 @@ public class GiftExchange : MonoBehaviour
 				Hashtable t2 = globalData.strToTable(b);
 				int gold = Convert.ToInt32(t2["gold"]);
 				int soul = Convert.ToInt32(t2["soul"]);
-				int res1 = Convert.ToInt32(t2["missile"]);
-				int res2 = Convert.ToInt32(t2["resource"]);
-				int res3 = Convert.ToInt32(t2["shield"]);
+				int missile = Convert.ToInt32(t2["missile"]);
+				int resource = Convert.ToInt32(t2["resource"]);
+				int shield = Convert.ToInt32(t2["shield"]);
 				int buff = Convert.ToInt32(t2["buff"]);
 				int unbuff = Convert.ToInt32(t2["unbuff"]);
 
 				string content = string.Empty;
 				if(gold != 0){ content += "\r\n" + "金币" + " " + gold + "\r\n";}
 				if(soul != 0){ content += "\r\n" + "魂币" + " " + soul + "\r\n";}
-				if(res1 != 0){ content += "\r\n" + "邪恶导弹" + " x" + res1 + "\r\n";}
-				if(res2 != 0){ content += "\r\n" + "超级资源" + " x" + res2 + "\r\n";}
-				if(res3 != 0){ content += "\r\n" + "公主护盾" + " x" + res3 + "\r\n";}
+				if(missile != 0){ content += "\r\n" + "邪恶导弹" + " x" + missile + "\r\n";}
+				if(resource != 0){ content += "\r\n" + "超级资源" + " x" + resource + "\r\n";}
+				if(shield != 0){ content += "\r\n" + "公主护盾" + " x" + shield + "\r\n";}
 				if(buff != 0){ content += "\r\n" + "加倍器" + " x1" + "\r\n";}
 				if(unbuff != 0){ content += "\r\n" + "取消加倍器" + " x1" + "\r\n";}
 				
@@ -71,14 +71,14 @@ public class GiftExchange : MonoBehaviour
 				if(soul != 0){
 					Game.evilness = globalData.Encryptnum(Mathf.Max(globalData.Decryptionnum(Game.evilness) + soul,0));
 				}
-				if(res1 != 0){
-					PowerupStocks.stocks[0] = Mathf.Max(PowerupStocks.stocks[0] + res1,0);
+				if(missile != 0){
+					PowerupStocks.stocks[0] = Mathf.Max(PowerupStocks.stocks[0] + missile,0);
 				}
-				if(res2 != 0){
-					PowerupStocks.stocks[2] = Mathf.Max(PowerupStocks.stocks[2] + res2,0);
+				if(resource != 0){
+					PowerupStocks.stocks[2] = Mathf.Max(PowerupStocks.stocks[2] + resource,0);
 				}
-				if(res3 != 0){
-					PowerupStocks.stocks[1] = Mathf.Max(PowerupStocks.stocks[1] + res3,0);
+				if(shield != 0){
+					PowerupStocks.stocks[1] = Mathf.Max(PowerupStocks.stocks[1] + shield,0);
 				}
 				if(buff != 0){
 					Game.shekelPickupDoubler = true;
